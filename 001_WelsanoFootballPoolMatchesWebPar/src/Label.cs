@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+namespace Welsano.FootballPool.MatchesWebPart
+{
+    public class Label
+    {
+      public string Key;
+        public string Value;
+
+    }
+}
