@@ -28,7 +28,17 @@ namespace Microsoft.SharePoint
 
     public class SPContext
     {
-        public static SPContext Current { get; set; }
+        [ThreadStatic]
+        static SPContext current;
+
+        /// <summary>
+        /// The context of the request on this thread, set by the host.
+        /// </summary>
+        public static SPContext Current
+        {
+            get { return current; }
+            set { current = value; }
+        }
 
         public SPSite Site { get; set; }
 
