@@ -191,7 +191,7 @@ namespace Microsoft.SharePoint
 
         public Guid ID { get; private set; }
 
-        public SPWeb ParentWeb { get; private set; }
+        internal SPWeb ParentWeb { get; private set; }
 
         public string Title { get; private set; }
 
