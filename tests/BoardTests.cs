@@ -96,6 +96,7 @@ namespace Welsano.Tests
             Board board = new Board(kind);
             SPListItem task = board.Task("Move me", "0");
             SPListItem other = board.Task("Clear me", "3");
+            SPListItem theirs = board.Task("Keep me", "2", board.WebPartID, "another board");
             board.Draw();
 
             board.Click(kind == "eBoard" ? "Add to eBoard" : "Add to Board");
@@ -110,6 +111,7 @@ namespace Welsano.Tests
             Assert.Contains(">Move me</option>", board.Html());
             board.Click(kind == "eBoard" ? "Clear eBoard" : "Clear Board");
             Assert.Equal("0", other[board.Column]);
+            Assert.Equal("2", theirs[board.Column]);
             Assert.DoesNotContain("Clear me [", board.Html());
         }
 

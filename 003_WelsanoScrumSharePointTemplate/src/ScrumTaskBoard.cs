@@ -246,7 +246,9 @@ namespace Welsano.ScrumSharePointTemplate
                 using (SPWeb web = site.OpenWeb(SPContext.Current.Web.ID))
                 {
                     SPList lst = web.Lists[this.ListName];
-                    SPListItemCollection lstItems = lst.Items;
+                    SPQuery query = new SPQuery();
+                    query.Query = "<Where><Eq><FieldRef Name='ScrumTaskBoardID' /><Value Type='Text'>" + UniqueID + "</Value></Eq></Where>";
+                    SPListItemCollection lstItems = lst.GetItems(query);
                     foreach (SPListItem item in lstItems)
                     {
                         item["ScrumTaskBoardColumn"] = "0";
@@ -276,35 +278,23 @@ namespace Welsano.ScrumSharePointTemplate
         }
         private SPListItemCollection GetTasks(string col)
         {
-            using (SPSite site = new SPSite(SPContext.Current.Site.ID))
-            {
-                using (SPWeb web = site.OpenWeb(SPContext.Current.Web.ID))
-                {
-                    SPList lst = web.Lists[this.ListName];
-                    SPQuery query = new SPQuery();
-                    query.Query = "<Where><And><Eq><FieldRef Name='ScrumTaskBoardColumn' /><Value Type='Text'>" + col + "</Value></Eq>" +
-                    "<Eq><FieldRef Name='ScrumTaskBoardID' /><Value Type='Text'>" + UniqueID + "</Value></Eq></And></Where>";
-                    query.ViewFields = "<FieldRef Name='Title' /><FieldRef Name='ID' /><FieldRef Name='Status' /><FieldRef Name='PercentComplete' /><FieldRef Name='Priority' /><FieldRef Name='AssignedTo' /><FieldRef Name='Body' /><FieldRef Name='StartDate' /><FieldRef Name='DueDate' />";
-                    return lst.GetItems(query);
-                }
-            }
-
+            SPWeb web = SPContext.Current.Web;
+            SPList lst = web.Lists[this.ListName];
+            SPQuery query = new SPQuery();
+            query.Query = "<Where><And><Eq><FieldRef Name='ScrumTaskBoardColumn' /><Value Type='Text'>" + col + "</Value></Eq>" +
+            "<Eq><FieldRef Name='ScrumTaskBoardID' /><Value Type='Text'>" + UniqueID + "</Value></Eq></And></Where>";
+            query.ViewFields = "<FieldRef Name='Title' /><FieldRef Name='ID' /><FieldRef Name='Status' /><FieldRef Name='PercentComplete' /><FieldRef Name='Priority' /><FieldRef Name='AssignedTo' /><FieldRef Name='Body' /><FieldRef Name='StartDate' /><FieldRef Name='DueDate' />";
+            return lst.GetItems(query);
         }
 
         private SPListItemCollection GetAllTasks(string col)
         {
-            using (SPSite site = new SPSite(SPContext.Current.Site.ID))
-            {
-                using (SPWeb web = site.OpenWeb(SPContext.Current.Web.ID))
-                {
-                    SPList lst = web.Lists[this.ListName];
-                    SPQuery query = new SPQuery();
-                    query.Query = "<Where><Eq><FieldRef Name='ScrumTaskBoardColumn' /><Value Type='Text'>" + col + "</Value></Eq></Where>";
-                    query.ViewFields = "<FieldRef Name='Title' /><FieldRef Name='ID' /><FieldRef Name='Status' /><FieldRef Name='PercentComplete' /><FieldRef Name='Priority' /><FieldRef Name='AssignedTo' /><FieldRef Name='Body' /><FieldRef Name='StartDate' /><FieldRef Name='DueDate' />";
-                    return lst.GetItems(query);
-                }
-            }
-
+            SPWeb web = SPContext.Current.Web;
+            SPList lst = web.Lists[this.ListName];
+            SPQuery query = new SPQuery();
+            query.Query = "<Where><Eq><FieldRef Name='ScrumTaskBoardColumn' /><Value Type='Text'>" + col + "</Value></Eq></Where>";
+            query.ViewFields = "<FieldRef Name='Title' /><FieldRef Name='ID' /><FieldRef Name='Status' /><FieldRef Name='PercentComplete' /><FieldRef Name='Priority' /><FieldRef Name='AssignedTo' /><FieldRef Name='Body' /><FieldRef Name='StartDate' /><FieldRef Name='DueDate' />";
+            return lst.GetItems(query);
         }
         private void AddStroy(TableCell cell, bool firstColl, bool lastColl, SPListItem item)
         {

@@ -231,7 +231,10 @@ namespace Welsano.eBoard.eBoard
                 using (SPWeb web = site.OpenWeb())
                 {
                     SPList list = web.Lists[ListName];
-                    SPListItemCollection items = list.Items;
+                    SPQuery query = new SPQuery();
+                    query.Query = "<Where><Eq><FieldRef Name='eBoardWebpartID' /><Value Type='Text'>" + UniqueID
+                    + "</Value></Eq></Where>";
+                    SPListItemCollection items = list.GetItems(query);
 
                     foreach (SPListItem item in items)
                     {
@@ -263,55 +266,45 @@ namespace Welsano.eBoard.eBoard
 
         SPListItemCollection GetTasks(string col)
         {
-            using (SPSite site = new SPSite(SPContext.Current.Site.ID))
-            {
-                using (SPWeb web = site.OpenWeb())
-                {
-                    SPList list = web.Lists[ListName];                    
-                    SPQuery query = new SPQuery();
-                    query.Query = "<Where><And><Eq><FieldRef Name='eBoardColumn' /><Value Type='Text'>" + col
-                    + "</Value></Eq><Eq><FieldRef Name='eBoardWebpartID' /><Value Type='Text'>" + UniqueID
-                    + "</Value></Eq></And></Where>";
+            SPWeb web = SPContext.Current.Site.RootWeb;
+            SPList list = web.Lists[ListName];                    
+            SPQuery query = new SPQuery();
+            query.Query = "<Where><And><Eq><FieldRef Name='eBoardColumn' /><Value Type='Text'>" + col
+            + "</Value></Eq><Eq><FieldRef Name='eBoardWebpartID' /><Value Type='Text'>" + UniqueID
+            + "</Value></Eq></And></Where>";
 
-                    query.ViewFields = "<FieldRef Name='Title' />" +
-                                        "<FieldRef Name='ID' />" +
-                                        "<FieldRef Name='Status' />" +
-                                        "<FieldRef Name='PercentComplete' />" +
-                                        "<FieldRef Name='Priority' />" +
-                                        "<FieldRef Name='AssignedTo' />" +
-                                        "<FieldRef Name='Body' />" +
-                                        "<FieldRef Name='StartDate' />" +
-                                        "<FieldRef Name='DueDate' />";
+            query.ViewFields = "<FieldRef Name='Title' />" +
+                                "<FieldRef Name='ID' />" +
+                                "<FieldRef Name='Status' />" +
+                                "<FieldRef Name='PercentComplete' />" +
+                                "<FieldRef Name='Priority' />" +
+                                "<FieldRef Name='AssignedTo' />" +
+                                "<FieldRef Name='Body' />" +
+                                "<FieldRef Name='StartDate' />" +
+                                "<FieldRef Name='DueDate' />";
 
-                    return list.GetItems(query);
-                }
-            }
+            return list.GetItems(query);
         }
 
         SPListItemCollection GetAllTasks(string col)
         {
-            using (SPSite site = new SPSite(SPContext.Current.Site.ID))
-            {
-                using (SPWeb web = site.OpenWeb())
-                {
-                    SPList list = web.Lists[ListName];                    
-                    SPQuery query = new SPQuery();
-                    query.Query = "<Where><Eq><FieldRef Name='eBoardColumn' /><Value Type='Text'>" + col
-                    + "</Value></Eq></Where>";
+            SPWeb web = SPContext.Current.Site.RootWeb;
+            SPList list = web.Lists[ListName];                    
+            SPQuery query = new SPQuery();
+            query.Query = "<Where><Eq><FieldRef Name='eBoardColumn' /><Value Type='Text'>" + col
+            + "</Value></Eq></Where>";
 
-                    query.ViewFields = "<FieldRef Name='Title' />" +
-                                        "<FieldRef Name='ID' />" +
-                                        "<FieldRef Name='Status' />" +
-                                        "<FieldRef Name='PercentComplete' />" +
-                                        "<FieldRef Name='Priority' />" +
-                                        "<FieldRef Name='AssignedTo' />" +
-                                        "<FieldRef Name='Body' />" +
-                                        "<FieldRef Name='StartDate' />" +
-                                        "<FieldRef Name='DueDate' />";
+            query.ViewFields = "<FieldRef Name='Title' />" +
+                                "<FieldRef Name='ID' />" +
+                                "<FieldRef Name='Status' />" +
+                                "<FieldRef Name='PercentComplete' />" +
+                                "<FieldRef Name='Priority' />" +
+                                "<FieldRef Name='AssignedTo' />" +
+                                "<FieldRef Name='Body' />" +
+                                "<FieldRef Name='StartDate' />" +
+                                "<FieldRef Name='DueDate' />";
 
-                    return list.GetItems(query);
-                }
-            }
+            return list.GetItems(query);
         }
 
         void AddStroy(TableCell cell, bool firstColl, bool lastColl, SPListItem item)
