@@ -18,8 +18,8 @@ namespace Welsano.Example
     public static class SharePointHost
     {
         static readonly string bin = Path.GetDirectoryName(new Uri(typeof(SharePointHost).Assembly.CodeBase).LocalPath);
-        public static readonly string EBoardManifest = Path.Combine(bin, "002_WelsanoeBoard/src/eBoard/Elements.xml");
-        public static readonly string ScrumManifest = Path.Combine(bin, "003_WelsanoScrumSharePointTemplate/src/Elements.xml");
+        public static readonly string EBoardManifest = Path.Combine(bin, "eBoard/eBoard/Elements.xml");
+        public static readonly string ScrumManifest = Path.Combine(bin, "ScrumSharePointTemplate/Elements.xml");
         static readonly Dictionary<string, object> personalization = new Dictionary<string, object>();
 
         /// <summary>
