@@ -189,7 +189,7 @@ namespace Welsano.ScrumSharePointTemplate
                 {
                     foreach (SPListItem item in lst)
                     {
-                        AddStroy(cell, first, last, item);
+                        AddStory(cell, first, last, item);
 
                     }
                     if (!last)
@@ -296,11 +296,11 @@ namespace Welsano.ScrumSharePointTemplate
             query.ViewFields = "<FieldRef Name='Title' /><FieldRef Name='ID' /><FieldRef Name='Status' /><FieldRef Name='PercentComplete' /><FieldRef Name='Priority' /><FieldRef Name='AssignedTo' /><FieldRef Name='Body' /><FieldRef Name='StartDate' /><FieldRef Name='DueDate' />";
             return lst.GetItems(query);
         }
-        private void AddStroy(TableCell cell, bool firstColl, bool lastColl, SPListItem item)
+        private void AddStory(TableCell cell, bool firstColl, bool lastColl, SPListItem item)
         {
-            Table tblStrory = CreateStory(firstColl, lastColl, item);
+            Table tblStory = CreateStory(firstColl, lastColl, item);
             cell.Controls.Add(new LiteralControl("<DIV>"));
-            cell.Controls.Add(tblStrory);
+            cell.Controls.Add(tblStory);
             cell.Controls.Add(new LiteralControl("</DIV>"));
         }
         private string[] GetColumns()
@@ -340,12 +340,12 @@ namespace Welsano.ScrumSharePointTemplate
         }
         private Table CreateStory(bool firstColl, bool lastColl, SPListItem item)
         {
-            Table tblStrory = new Table();
-            tblStrory.Style.Add("float", "left");
-            tblStrory.CellSpacing = 0;
-            tblStrory.CellPadding = 0;
-            tblStrory.Width = Unit.Pixel(135);
-            tblStrory.Height = Unit.Pixel(165);
+            Table tblStory = new Table();
+            tblStory.Style.Add("float", "left");
+            tblStory.CellSpacing = 0;
+            tblStory.CellPadding = 0;
+            tblStory.Width = Unit.Pixel(135);
+            tblStory.Height = Unit.Pixel(165);
 
             string imgPriority = "eNote_Normal.jpg";
 
@@ -391,8 +391,8 @@ namespace Welsano.ScrumSharePointTemplate
                 }
             }
 
-            tblStrory.BackImageUrl = Constants.ImagesPath + imgPriority;
-            tblStrory.Style.Add("background-repeat", " no-repeat");
+            tblStory.BackImageUrl = Constants.ImagesPath + imgPriority;
+            tblStory.Style.Add("background-repeat", " no-repeat");
 
             TableRow row = new TableRow();
             row.Height = Unit.Pixel(145);
@@ -414,10 +414,10 @@ namespace Welsano.ScrumSharePointTemplate
                 cell.Controls.Add(new LiteralControl("<div title=\"" + HttpUtility.HtmlAttributeEncode(hover) + "\" style='width:115px;font-size: 11px;font-family: ariel;position:relative; margin-left: 10px; margin-top: 20px;'>"));
             }
 
-            int maxlenght = 117;
+            int maxLength = 117;
             if (this.UseHandwriting)
             {
-                maxlenght = 97;
+                maxLength = 97;
             }
 
             string title = item.Title;
@@ -444,30 +444,30 @@ namespace Welsano.ScrumSharePointTemplate
                 title = title + statusTxt;
             }
 
-            if (item.Title.Length > maxlenght)
+            if (item.Title.Length > maxLength)
             {
                 if (this.ShowPercentComplete)
                 {
                     if (this.ShowStatus)
                     {
-                        title = item.Title.Substring(0, maxlenght) + "... " + percentCompleteTxt + " " + statusTxt;
+                        title = item.Title.Substring(0, maxLength) + "... " + percentCompleteTxt + " " + statusTxt;
 
                     }
                     else
                     {
-                        title = item.Title.Substring(0, maxlenght) + "... " + percentCompleteTxt;
+                        title = item.Title.Substring(0, maxLength) + "... " + percentCompleteTxt;
                     }
                 }
                 else
                 {
                     if (this.ShowStatus)
                     {
-                        title = item.Title.Substring(0, maxlenght) + "... " + statusTxt;
+                        title = item.Title.Substring(0, maxLength) + "... " + statusTxt;
 
                     }
                     else
                     {
-                        title = item.Title.Substring(0, maxlenght) + "...";
+                        title = item.Title.Substring(0, maxLength) + "...";
                     }
                 }
             }
@@ -480,7 +480,7 @@ namespace Welsano.ScrumSharePointTemplate
             cell.Controls.Add(new LiteralControl(HttpUtility.HtmlEncode(title)));
             cell.Controls.Add(new LiteralControl("</div>"));
             row.Cells.Add(cell);
-            tblStrory.Rows.Add(row);
+            tblStory.Rows.Add(row);
 
             row = new TableRow();
             row.Height = Unit.Pixel(20);
@@ -517,9 +517,9 @@ namespace Welsano.ScrumSharePointTemplate
                 cell.Controls.Add(imgArrowRight);
             }
             row.Cells.Add(cell);
-            tblStrory.Rows.Add(row);
+            tblStory.Rows.Add(row);
 
-            return tblStrory;
+            return tblStory;
         }
 
         private string GetPictureUrl(string id)

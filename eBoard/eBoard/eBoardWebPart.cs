@@ -170,7 +170,7 @@ namespace Welsano.eBoard.eBoard
                 {
                     foreach (SPListItem task in items)
                     {
-                        AddStroy(cell, first, last, task);
+                        AddStory(cell, first, last, task);
                     }
                     if (!last)
                     {
@@ -307,7 +307,7 @@ namespace Welsano.eBoard.eBoard
             return list.GetItems(query);
         }
 
-        void AddStroy(TableCell cell, bool firstColl, bool lastColl, SPListItem item)
+        void AddStory(TableCell cell, bool firstColl, bool lastColl, SPListItem item)
         {
             Table story = CreateStory(firstColl, lastColl, item);
             cell.Controls.Add(new LiteralControl("<DIV>"));
