@@ -33,7 +33,7 @@ namespace Welsano.eBoard
                     // Logic to Create List                
                     if (!ListExists(web, "eBoard Tasks"))
                     {
-                        Guid listGuid = web.Lists.Add("eBoard Tasks", "", SPListTemplateType.Tasks);
+                        web.Lists.Add("eBoard Tasks", "", SPListTemplateType.Tasks);
                         SPList eboardTasksList = web.Lists["eBoard Tasks"];
 
                         // Add Additional Columns to List
@@ -58,7 +58,7 @@ namespace Welsano.eBoard
                     }
                     if (!ListExists(web, "eBoard Columns"))
                     {
-                        Guid listGuid = web.Lists.Add("eBoard Columns", "", SPListTemplateType.GenericList);
+                        web.Lists.Add("eBoard Columns", "", SPListTemplateType.GenericList);
                         SPList eboardColumnList = web.Lists["eBoard Columns"];
 
                         eboardColumnList.OnQuickLaunch = false;
@@ -124,7 +124,7 @@ namespace Welsano.eBoard
                 List<SPListItem> deleteNodes = new List<SPListItem>();
                 foreach (SPListItem item in wpCat.Items)
                 {
-                    if (urlArray.Contains((item.File).Name)) deleteNodes.Add(item);
+                    if (urlArray.Contains(item.File.Name)) deleteNodes.Add(item);
                 }
                 foreach (SPListItem item in deleteNodes) item.Delete();
             }

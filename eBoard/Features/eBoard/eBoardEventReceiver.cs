@@ -24,13 +24,12 @@ namespace Welsano.eBoard.Features.eBoard
                 SPSite site = (SPSite)properties.Feature.Parent;
                 using (SPWeb web = site.OpenWeb())
                 {
-                    Guid id;
                     SPList list;
 
 
                     if (!ListExists(web, "eBoard Tasks"))
                     {
-                        id = web.Lists.Add("eBoard Tasks", "", SPListTemplateType.Tasks);
+                        web.Lists.Add("eBoard Tasks", "", SPListTemplateType.Tasks);
                         list = web.Lists["eBoard Tasks"];
 
 
@@ -58,7 +57,7 @@ namespace Welsano.eBoard.Features.eBoard
 
                     if (!ListExists(web, "eBoard Columns"))
                     {
-                        id = web.Lists.Add("eBoard Columns", "", SPListTemplateType.GenericList);
+                        web.Lists.Add("eBoard Columns", "", SPListTemplateType.GenericList);
                         list = web.Lists["eBoard Columns"];
                         list.OnQuickLaunch = false;
                         web.AllowUnsafeUpdates = true;
@@ -109,11 +108,11 @@ namespace Welsano.eBoard.Features.eBoard
                 Microsoft.SharePoint.Administration.SPElementDefinitionCollection defs = properties.Definition.GetElementDefinitions(CultureInfo.CurrentCulture);
                 foreach (Microsoft.SharePoint.Administration.SPElementDefinition def in defs)
                 {
-                    foreach (XmlElement element2 in def.XmlDefinition.ChildNodes)
+                    foreach (XmlElement element in def.XmlDefinition.ChildNodes)
                     {
-                        if (element2.Name.Equals("File"))
+                        if (element.Name.Equals("File"))
                         {
-                            sListFileName.Add(element2.Attributes["Url"].Value);
+                            sListFileName.Add(element.Attributes["Url"].Value);
                         }
                     }
                 }
@@ -134,8 +133,7 @@ namespace Welsano.eBoard.Features.eBoard
                 foreach (SPListItem delItem in toDelete)
                 {
 
-                    SPListItem item = delItem;
-                    item.Delete();
+                    delItem.Delete();
 
 
 
